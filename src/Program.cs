@@ -41,6 +41,7 @@ namespace SetVideoCaptureFilter
 
                 // Both casts query the same COM object and throw InvalidCastException if the
                 // device lacks that interface.
+                if (!(source is IAMVideoProcAmp && source is IAMCameraControl)) continue;
                 IAMVideoProcAmp videoProcAmp = (IAMVideoProcAmp)source;
                 IAMCameraControl cameraControl = (IAMCameraControl)source;
 
@@ -53,7 +54,7 @@ namespace SetVideoCaptureFilter
                 if (exposure != -1) val = Convert.ToInt32(min + exposure / 100 * checked(max - min));
                 else val = min;
                 Console.WriteLine(val);
-                // Exposure is forced to manual, while the other settings pass back the flags that
+                // Each setting is forced to manual, so the value holds, whatever flags
                 // GetRange returned.
                 cameraControl.Set(CameraControlProperty.Exposure, Convert.ToInt32(val), CameraControlFlags.Manual);
 
@@ -63,7 +64,7 @@ namespace SetVideoCaptureFilter
                 if (brightness != -1) val = Convert.ToInt32(min + brightness / 100 * checked(max - min));
                 else val = min;
                 Console.WriteLine(val);
-                videoProcAmp.Set(VideoProcAmpProperty.Brightness, Convert.ToInt32(val), procAmpFlags);
+                videoProcAmp.Set(VideoProcAmpProperty.Brightness, Convert.ToInt32(val), VideoProcAmpFlags.Manual);
 
                 // get gamma
                 videoProcAmp.GetRange(VideoProcAmpProperty.Gamma, out min, out max, out steppingdelta, out defaultvalue, out procAmpFlags);
@@ -71,19 +72,19 @@ namespace SetVideoCaptureFilter
                 else val = min;
                 Console.WriteLine(val);
 
-                videoProcAmp.Set(VideoProcAmpProperty.Gamma, Convert.ToInt32(val), procAmpFlags);
+                videoProcAmp.Set(VideoProcAmpProperty.Gamma, Convert.ToInt32(val), VideoProcAmpFlags.Manual);
 
                 // get color enable
                 videoProcAmp.GetRange(VideoProcAmpProperty.ColorEnable, out min, out max, out steppingdelta, out defaultvalue, out procAmpFlags);
                 // ColorEnable is always set to its minimum and is not printed.
-                videoProcAmp.Set(VideoProcAmpProperty.ColorEnable, min, procAmpFlags);
+                videoProcAmp.Set(VideoProcAmpProperty.ColorEnable, min, VideoProcAmpFlags.Manual);
 
                 // get contrast
                 videoProcAmp.GetRange(VideoProcAmpProperty.Contrast, out min, out max, out steppingdelta, out defaultvalue, out procAmpFlags);
                 if (contrast != -1) val = Convert.ToInt32(min + contrast / 100 * checked(max - min));
                 else val = min;
                 Console.WriteLine(val);
-                videoProcAmp.Set(VideoProcAmpProperty.Contrast, Convert.ToInt32(val), procAmpFlags);
+                videoProcAmp.Set(VideoProcAmpProperty.Contrast, Convert.ToInt32(val), VideoProcAmpFlags.Manual);
 
                 // An exception earlier in the loop skips this Dispose and ends the run.
                 device.Dispose();

@@ -28,9 +28,9 @@ namespace SetVideoCaptureFilter.Tests
             Assert.Equal(new[]
             {
                 "Camera 1: Exposure -2 Manual set", "Camera 1: Brightness -26 Manual set", "Camera 1: Gamma 329 Manual set",
-                "Camera 1: ColorEnable 0 Manual set", "Camera 1: Contrast 10 Auto, Manual set",
+                "Camera 1: ColorEnable 0 Manual set", "Camera 1: Contrast 10 Manual set",
                 "Camera 2: Exposure -3 Manual set", "Camera 2: Brightness 76 Manual set", "Camera 2: Gamma 220 Manual set",
-                "Camera 2: ColorEnable 0 Manual set", "Camera 2: Contrast 10 Auto, Manual set",
+                "Camera 2: ColorEnable 0 Manual set", "Camera 2: Contrast 10 Manual set",
             }, error);
         }
 

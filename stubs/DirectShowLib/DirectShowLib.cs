@@ -1,5 +1,5 @@
 // Stand-in for DirectShowLib, DirectShow's device list and the cameras, which exist only on Windows.
-// It lists two cameras with fixed ranges; each Set is written to standard error.
+// It lists a filter with no controls, then two cameras; each Set is written to standard error.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
@@ -35,9 +35,10 @@ namespace DirectShowLib
 
     public sealed class DsDevice : IDisposable
     {
-        // Exposure, brightness, gamma, colour enable, contrast: min, max, stepping delta, default, caps flags.
-        static readonly Camera[] cameras =
+        // A filter with no controls; per camera exposure, brightness, gamma, colour enable, contrast: min, max, stepping delta, default, caps flags.
+        static readonly object[] cameras =
         {
+            new object(),
             new Camera("Camera 1", new[] { -13, -1, 1, -6, 3 }, new[] { -64, 64, 1, 0, 2 }, new[] { 72, 500, 1, 100, 2 }, new[] { 0, 1, 1, 1, 2 }, new[] { 0, 100, 1, 50, 3 }),
             new Camera("Camera 2", new[] { -11, -2, 1, -5, 3 }, new[] { 0, 255, 1, 128, 2 }, new[] { 100, 300, 10, 100, 2 }, new[] { 0, 1, 1, 1, 2 }, new[] { 0, 95, 5, 30, 3 }),
         };
@@ -55,9 +56,9 @@ namespace DirectShowLib
 
     public sealed class Moniker
     {
-        readonly Camera filter;
+        readonly object filter;
 
-        internal Moniker(Camera filter) => this.filter = filter;
+        internal Moniker(object filter) => this.filter = filter;
 
         public void BindToObject(object bindContext, object monikerToLeft, ref Guid riid, out object result)
         {
@@ -70,7 +71,6 @@ namespace DirectShowLib
     {
         readonly string name;
         readonly Dictionary<Enum, int[]> ranges;
-        readonly Dictionary<Enum, (int Value, Enum Flags)> current = new();
 
         public Camera(string name, int[] exposure, int[] brightness, int[] gamma, int[] colorEnable, int[] contrast)
         {
@@ -96,13 +96,12 @@ namespace DirectShowLib
             return range[4];
         }
 
-        // A value outside the range is refused with E_INVALIDARG, as a driver does, and the old one kept.
+        // A value outside the range is refused with E_INVALIDARG, as a driver does.
         int Set(Enum property, int value, Enum flags)
         {
             bool inRange = value >= ranges[property][0] && value <= ranges[property][1];
             Console.Error.WriteLine("{0}: {1} {2} {3} {4}", name, property, value, flags, inRange ? "set" : "refused");
             if (!inRange) return unchecked((int)0x80070057);
-            current[property] = (value, flags);
             return 0;
         }
 
