@@ -56,7 +56,7 @@ namespace SetVideoCaptureFilter
                 Console.WriteLine(val);
                 // Each setting is forced to manual, so the value holds, whatever flags
                 // GetRange returned.
-                cameraControl.Set(CameraControlProperty.Exposure, Convert.ToInt32(val), CameraControlFlags.Manual);
+                cameraControl.Set(CameraControlProperty.Exposure, val, CameraControlFlags.Manual);
 
 
                 // get brightness
@@ -64,7 +64,7 @@ namespace SetVideoCaptureFilter
                 if (brightness != -1) val = Convert.ToInt32(min + brightness / 100 * checked(max - min));
                 else val = min;
                 Console.WriteLine(val);
-                videoProcAmp.Set(VideoProcAmpProperty.Brightness, Convert.ToInt32(val), VideoProcAmpFlags.Manual);
+                videoProcAmp.Set(VideoProcAmpProperty.Brightness, val, VideoProcAmpFlags.Manual);
 
                 // get gamma
                 videoProcAmp.GetRange(VideoProcAmpProperty.Gamma, out min, out max, out steppingdelta, out defaultvalue, out procAmpFlags);
@@ -72,7 +72,7 @@ namespace SetVideoCaptureFilter
                 else val = min;
                 Console.WriteLine(val);
 
-                videoProcAmp.Set(VideoProcAmpProperty.Gamma, Convert.ToInt32(val), VideoProcAmpFlags.Manual);
+                videoProcAmp.Set(VideoProcAmpProperty.Gamma, val, VideoProcAmpFlags.Manual);
 
                 // get color enable
                 videoProcAmp.GetRange(VideoProcAmpProperty.ColorEnable, out min, out max, out steppingdelta, out defaultvalue, out procAmpFlags);
@@ -84,7 +84,7 @@ namespace SetVideoCaptureFilter
                 if (contrast != -1) val = Convert.ToInt32(min + contrast / 100 * checked(max - min));
                 else val = min;
                 Console.WriteLine(val);
-                videoProcAmp.Set(VideoProcAmpProperty.Contrast, Convert.ToInt32(val), VideoProcAmpFlags.Manual);
+                videoProcAmp.Set(VideoProcAmpProperty.Contrast, val, VideoProcAmpFlags.Manual);
 
                 // An exception earlier in the loop skips this Dispose and ends the run.
                 device.Dispose();
