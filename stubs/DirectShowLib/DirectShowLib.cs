@@ -36,7 +36,7 @@ namespace DirectShowLib
     public sealed class DsDevice : IDisposable
     {
         // A filter with no controls; per camera exposure, brightness, gamma, colour enable, contrast: min, max, stepping delta, default, caps flags.
-        static readonly object[] cameras =
+        static readonly object[] filters =
         {
             new object(),
             new Camera("Camera 1", new[] { -13, -1, 1, -6, 3 }, new[] { -64, 64, 1, 0, 2 }, new[] { 72, 500, 1, 100, 2 }, new[] { 0, 1, 1, 1, 2 }, new[] { 0, 100, 1, 50, 3 }),
@@ -48,7 +48,7 @@ namespace DirectShowLib
         public static DsDevice[] GetDevicesOfCat(Guid category)
         {
             if (category != FilterCategory.VideoInputDevice) return new DsDevice[0];
-            return Array.ConvertAll(cameras, camera => new DsDevice { Mon = new Moniker(camera) });
+            return Array.ConvertAll(filters, filter => new DsDevice { Mon = new Moniker(filter) });
         }
 
         public void Dispose() => Mon = null;
